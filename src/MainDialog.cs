@@ -69,8 +69,8 @@ namespace CustomPropertiesEditor {
         /// selected, so Remove can act on it.
         /// </summary>
         void dataGrid_RowStateChanged(object sender, DataGridViewRowStateChangedEventArgs e) {
-            if (e.StateChanged == DataGridViewElementStates.Selected) {
-                if (dataGrid.SelectedRows.Count > 0 && dataGrid.SelectedRows[0].Index < dataGrid.RowCount) {
+            if ((e.StateChanged & DataGridViewElementStates.Selected) != 0) {
+                if (e.Row.Selected && e.Row.Index < dataGrid.RowCount) {
                     btnRemove.Enabled = true;
                     dataGrid.DefaultCellStyle.SelectionBackColor = SystemColors.Highlight;
                     dataGrid.DefaultCellStyle.SelectionForeColor = SystemColors.HighlightText;
@@ -92,10 +92,10 @@ namespace CustomPropertiesEditor {
                 return;
             }
 
-            // The name column is read-only. Clicking it selects the row for removal, while any
-            // other column starts editing the value.
+            // The name column is read-only. Clicking it selects the row for removal, once the grid's
+            // own click handling is done, while any other column starts editing the value.
             if (e.ColumnIndex == 0) {
-                dataGrid.Rows[e.RowIndex].Selected = true;
+                BeginInvoke((MethodInvoker)(() => dataGrid.Rows[e.RowIndex].Selected = true));
                 return;
             }
 
