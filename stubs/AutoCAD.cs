@@ -91,18 +91,21 @@ namespace Autodesk.AutoCAD.DatabaseServices {
     /// is assigned to its Database.SummaryInfo.
     /// </summary>
     public class DatabaseSummaryInfoBuilder {
-        public IDictionary CustomPropertyTable { get; } = new OrderedDictionary();
+        public IDictionary CustomPropertyTable { get; }
 
         public DatabaseSummaryInfoBuilder(DatabaseSummaryInfo info) {
-            foreach (DictionaryEntry entry in info.customProperties)
-                CustomPropertyTable.Add(entry.Key, entry.Value);
+            CustomPropertyTable = Copy(info.customProperties);
         }
 
         public DatabaseSummaryInfo ToDatabaseSummaryInfo() {
+            return new DatabaseSummaryInfo(Copy(CustomPropertyTable));
+        }
+
+        static OrderedDictionary Copy(IDictionary properties) {
             OrderedDictionary copy = new OrderedDictionary();
-            foreach (DictionaryEntry entry in CustomPropertyTable)
+            foreach (DictionaryEntry entry in properties)
                 copy.Add(entry.Key, entry.Value);
-            return new DatabaseSummaryInfo(copy);
+            return copy;
         }
     }
 }

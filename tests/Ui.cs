@@ -39,8 +39,8 @@ namespace CustomPropertiesEditor.Tests {
         /// <summary>
         /// Calls a control's protected method, as the windowing system does when the user acts.
         /// </summary>
-        public static object Call(Control control, string method, params object[] args) {
-            return control.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, args);
+        public static void Call(Control control, string method, params object[] args) {
+            control.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, args);
         }
 
         /// <summary>
