@@ -108,7 +108,7 @@ namespace CustomPropertiesEditor {
             if (initialized && e.RowIndex > -1 && e.ColumnIndex == 1) {
                 string key = (string)dataGrid.Rows[e.RowIndex].Cells[0].Value;
                 if (Properties.ContainsKey(key))
-                    Properties[key] = (string)dataGrid.Rows[e.RowIndex].Cells[1].Value;
+                    Properties[key] = Convert.ToString(dataGrid.Rows[e.RowIndex].Cells[1].Value);
             }
         }
 

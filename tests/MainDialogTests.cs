@@ -92,6 +92,11 @@ namespace CustomPropertiesEditor.Tests {
             Assert.Equal(1, grid.CurrentCell.RowIndex);
             Ui.Call(grid, "OnKeyPress", new KeyPressEventArgs('\r'));
             Assert.Equal(1, grid.CurrentCell.RowIndex);
+
+            // Ctrl+0 clears a value to the grid's null value, which is kept as an empty value.
+            grid.CurrentCell = grid.Rows[2].Cells[1];
+            Ui.Call(grid, "OnKeyDown", new KeyEventArgs(Keys.Control | Keys.D0));
+            Assert.Equal("", properties["Phase"]);
         }
     }
 }
