@@ -47,6 +47,7 @@ namespace CustomPropertiesEditor {
 
                 Properties.Add(inputBox.Key, inputBox.Value);
             }
+            inputBox.Dispose();
             btnOk.Focus();
         }
 
